@@ -1,0 +1,98 @@
+using System;
+using System.IO;
+
+namespace Updater.Utils
+{
+    class UtilHelper
+    {
+        // Путь, состоящий вот так: UpdaterLogs\\updater_errors.log 
+        public static void SaveErrorMsg(string msg)
+        {
+            var logMsg = "SaveErrorMsg ";
+            var pathToLogs = PathHelper.GetPathToLogs();
+            var nameFile = "updater_errors.log";
+            var pathFile = Path.Combine(pathToLogs, nameFile);
+            var newFileName = Path.Combine(pathToLogs, DateHelper.GetFullDateTime(DateHelper.DdMmYyyy_Hhmmss) + "_updater_errors.log");
+            string ex = CheckMaxLogSize(pathFile, newFileName, 512 * 1024);
+            if (!string.IsNullOrEmpty(ex))
+            {
+                SaveLogMsg(logMsg + ex);
+            }
+            using (var file = new StreamWriter(pathFile, true))
+            {
+                try
+                {
+                    file.WriteLine(DateHelper.GetFullDateTime() + " : " + msg);
+                }
+                catch (Exception exc)
+                {
+                    SaveLogMsg(logMsg + exc.Message);
+                }
+                finally
+                {
+                    file.Close();
+                    file.Dispose();
+                }
+            }
+        }
+
+        public static void SaveLogMsg(string msg)
+        {
+            var logMsg = "SaveLogMsg ";
+            var pathToLogs = PathHelper.GetPathToLogs();
+            var nameFile = "updater_program.log";
+            var pathFile = Path.Combine(pathToLogs, nameFile);
+            var newFileName = Path.Combine(pathToLogs, DateHelper.GetFullDateTime(DateHelper.DdMmYyyy_Hhmmss) + "_updater_program") + ".log";
+            string ex = CheckMaxLogSize(pathFile, newFileName, 512 * 1024);
+            if (!string.IsNullOrEmpty(ex))
+            {
+                SaveErrorMsg(logMsg + ex);
+            }
+            using (var file = new StreamWriter(pathFile, true))
+            {
+                try
+                {
+                    file.WriteLine(DateHelper.GetFullDateTime() + " : " + msg);
+                }
+                catch (Exception exc)
+                {
+                    SaveErrorMsg(logMsg + exc.Message);
+                }
+                finally
+                {
+                    file.Close();
+                    file.Dispose();
+                }
+            }
+        }
+
+        //размер в байтах
+        public static string CheckMaxLogSize(string fullNameFile, string fullNewName, long checkFileSize)
+        {
+            string msg = string.Empty;
+            if (File.Exists(fullNameFile) && new FileInfo(fullNameFile).Length > checkFileSize)
+            {
+                if (File.Exists(fullNewName))
+                {
+                    try
+                    {
+                        File.Delete(fullNewName);
+                    }
+                    catch (Exception ex)
+                    {
+                        msg = ex.Message;
+                    }
+                }
+                try
+                {
+                    File.Move(fullNameFile, fullNewName);
+                }
+                catch (Exception ex)
+                {
+                    msg = ex.Message;
+                }
+            }
+            return msg;
+        }
+    }
+}
