@@ -1,3 +1,4 @@
+using System;
 using System.Diagnostics;
 using System.IO;
 using Updater.Utils;
@@ -16,6 +17,22 @@ namespace Updater.Tests
 
             Assert.False(StartProgHelper.OpenFileByName(Path.Combine(dir, "missing_prog"), string.Empty));
             Assert.Contains("missing_prog", ReadLog("updater_errors.log"));
+        }
+
+        [Fact]
+        public void StartProgramFromItsFolder()
+        {
+            string script = Path.Combine(dir, "start.sh");
+            File.WriteAllText(script, "#!/bin/sh\npwd > where.txt\n");
+            File.SetUnixFileMode(script, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
+
+            Assert.True(StartProgHelper.OpenFileByNameRetProcess(dir, "start.sh", out Process started));
+            Assert.True(started.WaitForExit(5000));
+            Assert.Equal(dir, File.ReadAllText(Path.Combine(dir, "where.txt")).TrimEnd('\n'));
+
+            Assert.False(StartProgHelper.OpenFileByNameRetProcess(dir, "missing.sh", out Process missing));
+            Assert.Null(missing);
+            Assert.Contains("missing.sh", ReadLog("updater_errors.log"));
         }
 
         [Fact]

@@ -54,6 +54,7 @@ namespace Updater.Utils
             psi.FileName = progName;
             psi.Arguments = string.Empty;
             psi.WorkingDirectory = dirName;
+            psi.UseShellExecute = true;
 
             try
             {
