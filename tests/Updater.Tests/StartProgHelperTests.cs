@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Threading;
 using Updater.Utils;
 using Xunit;
 
@@ -43,6 +45,44 @@ namespace Updater.Tests
 
             Assert.False(StartProgHelper.CheckProcessIsRunningByName("no_such_process_updater"));
             Assert.Contains("Процесс = no_such_process_updater не найден", ReadLog("updater_errors.log"));
+        }
+
+        [Fact]
+        public void PowerOffComputerReachesOnlyTheStub()
+        {
+            string root = AppContext.BaseDirectory;
+            while (root != null && !File.Exists(Path.Combine(root, "Updater.slnx")))
+            {
+                root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
+            }
+            Assert.NotNull(root);
+            string stub = Path.Combine(root, "stubs", "shutdown");
+            string oldPath = Environment.GetEnvironmentVariable("PATH");
+            string log = Path.Combine(Directory.GetCurrentDirectory(), "shutdown.log");
+            Environment.SetEnvironmentVariable("PATH", Path.GetDirectoryName(stub) + Path.PathSeparator + oldPath);
+            try
+            {
+                // The real shutdown must never answer: check what Process.Start resolves before calling anything
+                // (the program's own folder, the current folder, then PATH).
+                string found = new[] { Path.GetDirectoryName(Environment.ProcessPath), Directory.GetCurrentDirectory() }
+                    .Concat(Environment.GetEnvironmentVariable("PATH").Split(Path.PathSeparator))
+                    .Select(d => Path.Combine(d, "shutdown"))
+                    .FirstOrDefault(p => File.Exists(p) && (File.GetUnixFileMode(p) & (UnixFileMode.UserExecute | UnixFileMode.GroupExecute | UnixFileMode.OtherExecute)) != 0);
+                Assert.Equal(stub, found);
+
+                Assert.True(StartProgHelper.PowerOffComputer());
+                var watch = Stopwatch.StartNew();
+                while (!(File.Exists(log) && File.ReadAllText(log).Contains("power off requested: /s /t 0")) && watch.ElapsedMilliseconds < 5000)
+                {
+                    Thread.Sleep(50);
+                }
+                Assert.Contains("power off requested: /s /t 0\n", File.ReadAllText(log));
+            }
+            finally
+            {
+                File.Delete(log);
+                Environment.SetEnvironmentVariable("PATH", oldPath);
+            }
         }
 
         [Fact]
