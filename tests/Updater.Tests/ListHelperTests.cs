@@ -24,6 +24,10 @@ namespace Updater.Tests
 
             Assert.Empty(ListHelper.GetListFromFile(Path.Combine(dir, "missing.txt")));
             Assert.Empty(ListHelper.GetListFromFileWithEncoding(Path.Combine(dir, "missing.txt"), Encoding.UTF8));
+
+            // a name that can't be written gives false and an error-log line
+            Assert.False(ListHelper.SaveListToFile(new List<string> { "x" }, Path.Combine(dir, "lists")));
+            Assert.Contains("SaveListToFile ex=", ReadLog("updater_errors.log"));
         }
 
         [Fact]

@@ -53,5 +53,30 @@ namespace Updater.Tests
             Assert.Equal(string.Empty, UtilHelper.CheckMaxLogSize(small, Path.Combine(logs, "moved.log"), 1));
             Assert.True(File.Exists(small));
         }
+
+        [Fact]
+        public void LogFailuresNeitherEscapeNorLoop()
+        {
+            string logs = PathHelper.GetPathToLogs();
+            // error log held by another instance: the caller still gets its false, the failure goes to the program log
+            using (new FileStream(Path.Combine(logs, "updater_errors.log"), FileMode.Create, FileAccess.Write, FileShare.None))
+            {
+                Assert.False(StartProgHelper.CheckProcessIsRunningByName("no_such_process_updater"));
+            }
+            Assert.Contains(" : SaveErrorMsg ", ReadLog("updater_program.log"));
+
+            // both logs over the limit and neither can be moved aside (their dated names are taken by folders)
+            foreach (string name in new[] { "_updater_errors.log", "_updater_program.log" })
+            {
+                File.WriteAllText(Path.Combine(logs, name.Substring(1)), new string('x', 512 * 1024 + 1));
+                for (int s = 0; s < 10; s++)
+                {
+                    Directory.CreateDirectory(Path.Combine(logs, DateHelper.GetFullDateTimeOnDate(DateHelper.DdMmYyyy_Hhmmss, DateTime.Now.AddSeconds(s)) + name));
+                }
+            }
+            UtilHelper.SaveErrorMsg("kept error");
+            Assert.EndsWith(" : kept error\n", ReadLog("updater_errors.log"));
+            Assert.Contains(" : SaveErrorMsg ", ReadLog("updater_program.log"));
+        }
     }
 }

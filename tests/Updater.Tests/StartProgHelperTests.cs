@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using Updater.Utils;
 using Xunit;
 
@@ -19,6 +20,14 @@ namespace Updater.Tests
 
             Assert.False(StartProgHelper.OpenFileByName(Path.Combine(dir, "missing_prog"), string.Empty));
             Assert.Contains("missing_prog", ReadLog("updater_errors.log"));
+
+            // a program that reads its input and writes much output still ends, and its exit code is seen
+            string chatty = Path.Combine(dir, "chatty.sh");
+            File.WriteAllText(chatty, "#!/bin/sh\nread line\nhead -c 200000 /dev/zero\n");
+            File.SetUnixFileMode(chatty, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
+            var run = Task.Run(() => StartProgHelper.OpenFileByName(chatty, string.Empty));
+            Assert.True(run.Wait(10000));
+            Assert.True(run.Result);
         }
 
         [Fact]

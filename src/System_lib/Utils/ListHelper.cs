@@ -64,20 +64,20 @@ namespace Updater.Utils
             {
                 return false;
             }
-            using (TextWriter tw = new StreamWriter(fullName))
+            try
             {
-                try
+                using (TextWriter tw = new StreamWriter(fullName))
                 {
                     foreach (string s in curList)
                     {
                         tw.WriteLine(s);
                     }
                 }
-                catch (Exception ex)
-                {
-                    UtilHelper.SaveErrorMsg("SaveListToFile ex=" + ex.Message);
-                    return false;
-                }
+            }
+            catch (Exception ex)
+            {
+                UtilHelper.SaveErrorMsg("SaveListToFile ex=" + ex.Message);
+                return false;
             }
            return true;
         }

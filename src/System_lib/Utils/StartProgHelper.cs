@@ -27,6 +27,9 @@ namespace Updater.Utils
             try
             {
                 var p = Process.Start(psi);
+                //вывод не нужен, но его читаем, а ввод закрываем: иначе программа ждет на полном или пустом канале
+                p.StandardInput.Close();
+                p.StandardOutput.ReadToEndAsync();
                 p.WaitForExit();
                 if (p.ExitCode != 0)
                 {

@@ -16,23 +16,30 @@ namespace Updater.Utils
             string ex = CheckMaxLogSize(pathFile, newFileName, 512 * 1024);
             if (!string.IsNullOrEmpty(ex))
             {
-                SaveLogMsg(logMsg + ex);
+                SaveLogFailure(SaveLogMsg, logMsg + ex);
             }
-            using (var file = new StreamWriter(pathFile, true))
+            try
             {
-                try
+                using (var file = new StreamWriter(pathFile, true))
                 {
-                    file.WriteLine(DateHelper.GetFullDateTime() + " : " + msg);
+                    try
+                    {
+                        file.WriteLine(DateHelper.GetFullDateTime() + " : " + msg);
+                    }
+                    catch (Exception exc)
+                    {
+                        SaveLogFailure(SaveLogMsg, logMsg + exc.Message);
+                    }
+                    finally
+                    {
+                        file.Close();
+                        file.Dispose();
+                    }
                 }
-                catch (Exception exc)
-                {
-                    SaveLogMsg(logMsg + exc.Message);
-                }
-                finally
-                {
-                    file.Close();
-                    file.Dispose();
-                }
+            }
+            catch (Exception exc)
+            {
+                SaveLogFailure(SaveLogMsg, logMsg + exc.Message);
             }
         }
 
@@ -46,23 +53,51 @@ namespace Updater.Utils
             string ex = CheckMaxLogSize(pathFile, newFileName, 512 * 1024);
             if (!string.IsNullOrEmpty(ex))
             {
-                SaveErrorMsg(logMsg + ex);
+                SaveLogFailure(SaveErrorMsg, logMsg + ex);
             }
-            using (var file = new StreamWriter(pathFile, true))
+            try
             {
-                try
+                using (var file = new StreamWriter(pathFile, true))
                 {
-                    file.WriteLine(DateHelper.GetFullDateTime() + " : " + msg);
+                    try
+                    {
+                        file.WriteLine(DateHelper.GetFullDateTime() + " : " + msg);
+                    }
+                    catch (Exception exc)
+                    {
+                        SaveLogFailure(SaveErrorMsg, logMsg + exc.Message);
+                    }
+                    finally
+                    {
+                        file.Close();
+                        file.Dispose();
+                    }
                 }
-                catch (Exception exc)
-                {
-                    SaveErrorMsg(logMsg + exc.Message);
-                }
-                finally
-                {
-                    file.Close();
-                    file.Dispose();
-                }
+            }
+            catch (Exception exc)
+            {
+                SaveLogFailure(SaveErrorMsg, logMsg + exc.Message);
+            }
+        }
+
+        //сбой одного лога пишем в другой, но не по кругу: иначе SaveErrorMsg и SaveLogMsg вызывают друг друга без конца
+        [ThreadStatic]
+        private static bool savingLogFailure;
+
+        private static void SaveLogFailure(Action<string> saveMsg, string msg)
+        {
+            if (savingLogFailure)
+            {
+                return;
+            }
+            savingLogFailure = true;
+            try
+            {
+                saveMsg(msg);
+            }
+            finally
+            {
+                savingLogFailure = false;
             }
         }
 
