@@ -30,7 +30,7 @@ namespace Updater.Utils
 
         public static string GetFullDateTime()
         {
-            return GetFullDateTime(0);
+            return GetFullDateTime(FullDt);
         }
 
         public static string GetFullDateTime(int mode)
@@ -40,7 +40,7 @@ namespace Updater.Utils
 
         public static string GetFullDateTimeOnDate(DateTime curDateTime)
         {
-            return GetFullDateTimeOnDate(0, curDateTime);
+            return GetFullDateTimeOnDate(FullDt, curDateTime);
         }
 
         public static string GetFullDateTimeOnDate(int mode, DateTime curDateTime)
@@ -50,7 +50,7 @@ namespace Updater.Utils
             string str = string.Empty;
             switch (mode)
             {
-                case 0:
+                case FullDt:
                     str = curDateTime.ToString("dd");
                     str += dtf.DateSeparator;
                     str += curDateTime.ToString("MM");
@@ -61,14 +61,14 @@ namespace Updater.Utils
                     str += dtf.TimeSeparator;
                     str += curDateTime.ToString("ss");
                     break;
-                case 1:
+                case DdMmYyyy_Hhmmss:
                     str = curDateTime.ToString("dd");
                     str += curDateTime.ToString("MM");
                     str += curDateTime.ToString("yyyy_HH");
                     str += curDateTime.ToString("mm");
                     str += curDateTime.ToString("ss");
                     break;
-                case 12:
+                case DdMMyyyy_HHmmssSSS:
                     str = curDateTime.ToString("dd");
                     str += curDateTime.ToString("MM");
                     str += curDateTime.ToString("yyyy_HH");
@@ -76,7 +76,7 @@ namespace Updater.Utils
                     str += curDateTime.ToString("ss");
                     str += curDateTime.ToString("fff");
                     break;
-                case 11:
+                case YyyyMmDd_Hhmmss:
                     str = curDateTime.ToString("yyyy");
                     str += curDateTime.ToString("MM");
                     str += curDateTime.ToString("dd");
@@ -84,17 +84,17 @@ namespace Updater.Utils
                     str += curDateTime.ToString("mm");
                     str += curDateTime.ToString("ss");
                     break;
-                case 2:
+                case DdMmYyyy:
                     str = curDateTime.ToString("dd");
                     str += curDateTime.ToString("MM");
                     str += curDateTime.ToString("yyyy");
                     break;
-                case 3:
+                case HhMmSs:
                     str += curDateTime.ToString("HH");
                     str += curDateTime.ToString("mm");
                     str += curDateTime.ToString("ss");
                     break;
-                case 4:
+                case DdMmmHh_mmss_Yyyy:
                     str = curDateTime.ToString("dd ");
                     str += curDateTime.ToString("MMM ");
                     str += curDateTime.ToString("HH:");
@@ -102,38 +102,38 @@ namespace Updater.Utils
                     str += curDateTime.ToString("ss ");
                     str += curDateTime.ToString(" yyyy");
                     break;
-                case 5:
+                case DdHh:
                     str = curDateTime.ToString("dd");
                     str += curDateTime.ToString("HH");
                     break;
-                case 6:
+                case YyyyMmDd:
                     str = curDateTime.ToString("yyyy");
                     str += curDateTime.ToString("MM");
                     str += curDateTime.ToString("dd");
                     break;
-                case 7:
+                case DdTMmTYyyy:
                     str = curDateTime.ToString("dd.");
                     str += curDateTime.ToString("MM.");
                     str += curDateTime.ToString("yyyy");
                     break;
-                case 8:
+                case Millis3:
                     str = curDateTime.ToString("fff");
                     break;
-                case 9:
+                case Dd:
                     str = curDateTime.ToString("dd");
                     break;
-                case 10:
+                case Hh:
                     str = curDateTime.ToString("HH");
                     break;
-                case 13:
+                case Yyyy:
                     str = curDateTime.ToString("yyyy");
                     break;
-                case 14:
+                case HhDMmDSs:
                     str = curDateTime.ToString("HH:");
                     str += curDateTime.ToString("mm:");
                     str += curDateTime.ToString("ss");
                     break;
-                case 15:
+                case YyyyMmDdHhmmss:
                     str = curDateTime.ToString("yyyy");
                     str += curDateTime.ToString("MM");
                     str += curDateTime.ToString("dd");
@@ -141,7 +141,7 @@ namespace Updater.Utils
                     str += curDateTime.ToString("mm");
                     str += curDateTime.ToString("ss");
                     break;
-                case 16:
+                case MMSSFF:
                     str += curDateTime.ToString("mm:");
                     str += curDateTime.ToString("ss:");
                     str += curDateTime.ToString("fff");
@@ -169,9 +169,9 @@ namespace Updater.Utils
 
             IFormatProvider ifmp = CultureInfo.InvariantCulture;
             var dt = DateTime.Now.Date;
-            if (dateStr.Length > Hh)
+            if (dateStr.Length > 10)
             {
-                dateStr = dateStr.Substring(0, Hh);
+                dateStr = dateStr.Substring(0, 10);
             }
             try
             {
@@ -216,7 +216,7 @@ namespace Updater.Utils
 
         public static string GetPwdStr(DateTime dt)
         {
-            return GetFullDateTimeOnDate(5, dt);
+            return GetFullDateTimeOnDate(DdHh, dt);
         }
 
         public static string GetDateStrOnDecodedString(string strInput, string delimiterDay, int mode)
@@ -230,7 +230,7 @@ namespace Updater.Utils
             {
                 case 0:
                     // dd.MM.yyyy -> yyyy MM dd
-                    if (strInput.Length == Hh)
+                    if (strInput.Length == 10)
                     {
                         string dStr = strInput.Substring(0, 2);
                         string mStr = strInput.Substring(3, 2);
@@ -240,7 +240,7 @@ namespace Updater.Utils
                     break;
                 case 1:
                     // yyyy-MM-dd -> dd MM yyyy
-                    if (strInput.Length == Hh)
+                    if (strInput.Length == 10)
                     {
                         string yStr = strInput.Substring(0, 4);
                         string mStr = strInput.Substring(5, 2);
@@ -258,15 +258,15 @@ namespace Updater.Utils
                         strOut = dStr + delimiterDay + mStr + delimiterDay + yStr;
                     }
                     break;
-                case 17:
+                case YyyyMmDdTHhmm:
                     //02.09.2015 15:27:14 -> 20150902T1527
                     if (strInput.Length == 19)
                     {
                         string strOutY = strInput.Substring(6, 4);
                         string strOutM = strInput.Substring(3, 2);
                         string strOutD = strInput.Substring(0, 2);
-                        string strOutHours = strInput.Substring(YyyyMmDd_Hhmmss, 2);
-                        string strOutMin = strInput.Substring(HhDMmDSs, 2);
+                        string strOutHours = strInput.Substring(11, 2);
+                        string strOutMin = strInput.Substring(14, 2);
                         strOut = strOutY + strOutM + strOutD + "T" + strOutHours + strOutMin;
                     }
                     break;
