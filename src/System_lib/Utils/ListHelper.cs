@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Threading;
+using Updater.ProgConstants;
 
 namespace Updater.Utils
 {
@@ -32,10 +33,10 @@ namespace Updater.Utils
                 return new List<string>();
             }
             //ждем готовности файла после записи
-            for (int i = 0; i < 20; i++)
+            for (int i = 0; i < ProgramConstants.WaitCountForFileLength; i++)
             {
                 long len1 = new FileInfo(pathToFile).Length;
-                Thread.Sleep(100);
+                Thread.Sleep(ProgramConstants.WaitDelayInMsForFileLength);
                 long len2 = new FileInfo(pathToFile).Length;
                 if (len1 == len2 && len1 > 0)
                 {
