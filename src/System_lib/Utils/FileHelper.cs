@@ -110,9 +110,9 @@ namespace Updater.Utils
             }
             else
             {
-                string i = Path.GetExtension(fileFullPath).ToLower();
-                if (i != ".xte" && i != ".txt" && i != ".otv" && i != ".chp" && i != ".cmd" && i != ".tmp" &&
-                    i != ".lst" && i != ".err" && i != ".jpg")
+                string extension = Path.GetExtension(fileFullPath).ToLower();
+                if (extension != ".xte" && extension != ".txt" && extension != ".otv" && extension != ".chp" && extension != ".cmd" && extension != ".tmp" &&
+                    extension != ".lst" && extension != ".err" && extension != ".jpg")
                 {
                     UtilHelper.SaveLogMsg("DelFileWithLogMsg del file not exists. No need to delete. File=" + fileFullPath);
                 }
